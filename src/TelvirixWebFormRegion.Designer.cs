@@ -2,6 +2,37 @@ namespace PelvoLio
 {
     partial class TelvirixWebFormRegion
     {
+        #region Form Region Factory
+
+        public partial class TelvirixWebFormRegionFactory : Microsoft.Office.Tools.Outlook.IFormRegionFactory
+        {
+            private Microsoft.Office.Tools.Outlook.FormRegionManifest _Manifest;
+
+            public TelvirixWebFormRegionFactory()
+            {
+                this._Manifest = Globals.Factory.CreateFormRegionManifest();
+                TelvirixWebFormRegion.InitializeManifest(this._Manifest, Globals.Factory);
+            }
+
+            public Microsoft.Office.Tools.Outlook.FormRegionManifest Manifest
+            {
+                get { return this._Manifest; }
+            }
+
+            public Microsoft.Office.Tools.Outlook.FormRegionBase CreateFormRegion(Microsoft.Office.Interop.Outlook.FormRegion formRegion)
+            {
+                return new TelvirixWebFormRegion(formRegion);
+            }
+        }
+
+        #endregion
+
+        public TelvirixWebFormRegion(Microsoft.Office.Interop.Outlook.FormRegion formRegion)
+            : base(Globals.Factory, formRegion)
+        {
+            this.InitializeComponent();
+        }
+
         /// <summary>
         /// Required designer variable.
         /// </summary>
