@@ -76,7 +76,7 @@ namespace PelvoLio
             // below the visible edge.
             this.dcaWebView.Size = new System.Drawing.Size(ClientSize.Width, ClientSize.Height + 20);
 
-            Uri callUri = new Uri("https://telvirix.phonehub.example/widget/app/index.html?app=chrome");
+            Uri callUri = new Uri(Properties.Settings.Default.TelvirixBASE + "widget/app/index.html?app=chrome");
             dcaWebView.Url = callUri;
 
             dcaWebViewTimer.Start();

@@ -16,7 +16,7 @@ namespace PelvoLio
         {
             // Loads the same widget page as the separate window, so either view can supply the
             // token and line to the add-in.
-            Uri callUri = new Uri("https://telvirix.phonehub.example/widget/app/index.html?app=chrome");
+            Uri callUri = new Uri(Properties.Settings.Default.TelvirixBASE + "widget/app/index.html?app=chrome");
             callWebView.Url = callUri;
 
             // Polls once a second because the page fills in the token and line only after its own

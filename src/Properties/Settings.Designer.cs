@@ -13,5 +13,14 @@ namespace PelvoLio.Properties {
             : base() {
         }
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://telvirix.phonehub.example/")]
+        public string TelvirixBASE {
+            get {
+                return ((string)(this["TelvirixBASE"]));
+            }
+        }
     }
 }

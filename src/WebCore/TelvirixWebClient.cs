@@ -49,7 +49,6 @@ namespace PelvoLio.WebCore
 
     public class TelvirixWebClient
     {
-        private const string TelvirixBASE = "https://telvirix.phonehub.example/";
         // Web API prefix
         private const string TelvirixAPIPREFIX = "api/v1";
 
@@ -77,7 +76,7 @@ namespace PelvoLio.WebCore
 
         public TelvirixWebClient()
         {
-            UrlBase = TelvirixBASE;
+            UrlBase = Properties.Settings.Default.TelvirixBASE;
             ApiPrefix = TelvirixAPIPREFIX;
         }
 
