@@ -126,7 +126,7 @@ namespace PelvoLio
             // Matches a North American number with an optional "+1" or "1" prefix, optional
             // parentheses and separators, and an optional extension. Groups 3, 4 and 5 are area
             // code, exchange and line; group 8 is the extension digits.
-            var phoneNumberRegex = new Regex(@"^((\+1)|1)? ?\(?(\d{3})\)?[ .-]?(\d{3})[ .-]?(\d{4})( ?(ext\.? ?|x|,) ?(\d*))?$");
+            var phoneNumberRegex = new Regex(@"^((\+1)|1)?[ .-]?\(?(\d{3})\)?[ .-]?(\d{3})[ .-]?(\d{4})( ?(ext\.? ?|x|,) ?(\d*))?$");
             if (!string.IsNullOrWhiteSpace(phone)) {
                 // Remove leading/trailing whitespace
                 phone = phone.Trim();
