@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Microsoft.Office.Core;
 using Microsoft.Office.Tools.Outlook;
 using Microsoft.Win32;
 using Xunit;
