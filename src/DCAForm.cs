@@ -98,10 +98,13 @@ namespace PelvoLio
 
         private void DCAForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the window, so the page and its session stay loaded and the next
-            // RunNonModal reuses it.
-            e.Cancel = true;
-            this.Hide();
+            // A user's close only hides the window, so the page and its session stay loaded and the
+            // next RunNonModal reuses it; shutdown, logoff or the host's exit close it for real.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         private void DCAForm_FormClosed(object sender, FormClosedEventArgs e)

@@ -186,8 +186,10 @@ namespace PelvoLio
 
             bool phoneStartsWithPlus = phonenumber.StartsWith("+");
             bool phoneStartsWithPlus1 = phonenumber.StartsWith("+1");
-            string phoneDigits = new string((phonenumber.Where(c => c >= '0' && c <= '9')).ToArray());
-            string phoneDigitsStarPound = new string(phonenumber.Where(c => (c >= '0' && c <= '9') || c == '*' || c == '#').ToArray());
+            // A trailing extension, such as the " x89" that FormatPhoneNumber writes, is not dialed.
+            string mainNumber = Regex.Replace(phonenumber, @" ?(ext\.? ?|x|,) ?\d*$", "", RegexOptions.IgnoreCase);
+            string phoneDigits = new string((mainNumber.Where(c => c >= '0' && c <= '9')).ToArray());
+            string phoneDigitsStarPound = new string(mainNumber.Where(c => (c >= '0' && c <= '9') || c == '*' || c == '#').ToArray());
             string target = string.Empty;
 
             // 10 to 20 digits (counting just 0-9)

@@ -66,6 +66,8 @@ namespace PelvoLio.Tests
             Assert.NotNull(StandIn.OpenDCAForm());
             Assert.Empty(Click("+1 555 123 4567"));
             Assert.Equal("5551234567", LastCalled());
+            Assert.Empty(Click("1-555-765-4321 ext. 89"));
+            Assert.Equal("5557654321", LastCalled());
         }
 
         [Fact]

@@ -24,6 +24,9 @@ namespace PelvoLio.Tests
             Assert.False(window.Visible);
             DCAForm.RunNonModal();
             Assert.Same(window, StandIn.OpenDCAForm());
+            var exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+            typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { exit });
+            Assert.False(exit.Cancel);
         }
 
         [Fact]
