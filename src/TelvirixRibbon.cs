@@ -118,8 +118,7 @@ namespace PelvoLio
                 .FirstOrDefault(p => p.Name == control.Id.Replace("_", ""));
             if (propInfo == null) return null;
 
-            string strret = FormatPhoneNumber(propInfo.GetValue(contact) as string);
-            return strret;
+            return FormatPhoneNumber(propInfo.GetValue(contact) as string);
         }
 
         private string FormatPhoneNumber(string phone) {
