@@ -33,7 +33,6 @@ namespace PelvoLio
 
         public DCAForm()
         {
-            components = null;
             InitializeComponent();
 
             this.Text = "101LINK";
